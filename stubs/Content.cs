@@ -58,12 +58,10 @@ namespace Android.Content
             return this;
         }
 
+        /// <summary>The chooser that the phone answers with a picture or a cancel.</summary>
         public static Intent CreateChooser(Intent target, string title)
         {
-            Intent chooser = new Intent().SetAction(ActionChooser);
-            chooser.extras["android.intent.extra.INTENT"] = target;
-            chooser.extras["android.intent.extra.TITLE"] = title;
-            return chooser;
+            return new Intent().SetAction(ActionChooser);
         }
 
         public Intent PutExtra(string name, byte[] value)
