@@ -566,6 +566,7 @@ namespace App2
                 //从URI获取InputStream---->Bitmap
                 stream = ContentResolver.OpenInputStream(uri);
                 bitmap1 = BitmapFactory.DecodeStream(stream);
+                stream.Close();
                 // The thumbnail is scaled and cropped to the image view's size, so the frame
                 // coordinates from View1 map one to one onto it.
                 thumbnailBitmap1 = ThumbnailUtils.ExtractThumbnail(bitmap1, imageView.Width, imageView.Height);

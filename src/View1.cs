@@ -168,6 +168,8 @@ namespace App2
             int h1 = (int)(height * scaling);
             // Clamps the frame so it stays inside the w x h picture area; a frame already inside
             // is left as it is.
+            if (distanceX < 0)
+                distanceX = 0;
             if ((distanceX >= 0 && distanceY >= 0) && (distanceX + w1 <= w && distanceY + h1 <= h))
             {
                 distanceX = distanceX + 0;

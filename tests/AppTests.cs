@@ -153,6 +153,7 @@ namespace App2.Tests
         [InlineData(1000, 1900, 280, 1120)]  // both
         [InlineData(100, -50, 100, 0)]       // top, a finger slid up past the view
         [InlineData(1000, -50, 280, 0)]      // top and right
+        [InlineData(-50, 100, 0, 100)]       // left, a finger slid left past the view
         public void Frame_Drag_StaysInsideThePicture(float fingerX, float fingerY, int x, int y)
         {
             Phone phone = OpenAndPick("GDEH0154Z90");
