@@ -80,8 +80,8 @@ namespace App2
             height = epdArray[2] * 256 + epdArray[3];
             // Byte 4 is the colour mode (2 = black/white, 3 = black/white/red) and byte 5 the
             // controller type; both are sent back to MainActivity.
-            EPDmode = (int)epdArray[4];
-            EPDic = (int)epdArray[5];
+            EPDmode = epdArray[4];
+            EPDic = epdArray[5];
             // This must run before View1 is constructed below, because its constructor reads the
             // display size from Data.
             Data.setEpdArray(epdArray);
@@ -132,8 +132,8 @@ namespace App2
                     {
                         // The crop size in thumbnail pixels is the display size times the frame
                         // scale; a 200 x 200 display at scale 4 gives an 800 x 800 crop.
-                        int w = (int)((float)width * s);
-                        int h = (int)((float)height * s);
+                        int w = (int)(width * s);
+                        int h = (int)(height * s);
                         // Any failure while cropping, dithering or encoding lands in the catch,
                         // which only shows a toast and leaves this activity open.
                         TendBitmap(w, h);

@@ -202,7 +202,7 @@ namespace App2
                 distanceY = ((h - h1) / 2);
                 Data.setX((int)distanceX);
                 Data.setY((int)distanceY);
-                Data.setS((float)scaling);
+                Data.setS(scaling);
             }
             else
             {
@@ -211,7 +211,7 @@ namespace App2
                 canvas.DrawRect(new Rect((int)distanceX, (int)distanceY, w1 + (int)distanceX, h1 + (int)distanceY), paint2);
                 Data.setX((int)distanceX);
                 Data.setY((int)distanceY);
-                Data.setS((float)scaling);
+                Data.setS(scaling);
             }
             base.OnDraw(canvas);
         }
