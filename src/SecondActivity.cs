@@ -161,8 +161,7 @@ namespace App2
             MemoryStream os = new MemoryStream();
             // 将Bitmap压缩成PNG编码，质量为100%存储
             bitmap.Compress(Bitmap.CompressFormat.Png, 100, os);
-            byte[] bytes = os.ToArray();
-            return bytes;
+            return os.ToArray();
         }
 
 
@@ -172,8 +171,7 @@ namespace App2
         /// </summary>
         public Bitmap getBitmap(int x, int y, int w, int h)
         {
-            Bitmap b = Bitmap.CreateBitmap(thumbnailBitmap1, x, y, w, h);
-            return b;
+            return Bitmap.CreateBitmap(thumbnailBitmap1, x, y, w, h);
         }
 
         /// <summary>
@@ -363,14 +361,6 @@ namespace App2
             {
                 for (int j = 0; j <= height - 1; j++)
                 {
-                    //获取Bitmap上的原始像素
-                    //getPixel为原始颜色
-                    int pixel = bitmap.GetPixel(i, j);
-                    //解析原始像素 红绿蓝
-                    int R = (pixel & 0xff0000) >> 16;
-                    int G = (pixel & 0x00ff00) >> 8;
-                    int B = (pixel & 0x0000ff);
-
                     // Quantize first, then diffuse; floydSteinbergDither reads the error fields
                     // this call sets.
                     findNearestColor(i, j, bitmap, mode);
