@@ -213,29 +213,22 @@ namespace App2
             int R = (pixel & 0xff0000) >> 16;
             int G = (pixel & 0x00ff00) >> 8;
             int B = (pixel & 0x0000ff);
-            int dRed = R;
-            int dGreen = G;
-            int dBlue = B;
-            // dWhite, dGrean and dBlack are the distances of R, G and B from 255, despite their
-            // names.
-            int dWhite = Math.Abs(R - 255);
-            int dGrean = Math.Abs(G - 255);
-            int dBlack = Math.Abs(B - 255);
-            int disWhite = dWhite;
-            int disGrean = dGreen;
-            int disblack = dBlue;
-            // a is the distance to black, c to white, and d to red (255, 0, 0). For (200, 30, 40):
-            // a = 270, c = 495, d = 55 + 30 + 40 = 125, so red wins.
-            int a = dRed + dGreen + dBlue;
-            int c = dWhite + dGrean + dBlack;
-            int d = disWhite + disGrean + disblack;
+            // The distances of R, G and B from 255.
+            int dRed255 = Math.Abs(R - 255);
+            int dGreen255 = Math.Abs(G - 255);
+            int dBlue255 = Math.Abs(B - 255);
+            // The distances to black, white and red (255, 0, 0). For (200, 30, 40): disBlack = 270,
+            // disWhite = 495, disRed = 55 + 30 + 40 = 125, so red wins.
+            int disBlack = R + G + B;
+            int disWhite = dRed255 + dGreen255 + dBlue255;
+            int disRed = dRed255 + G + B;
             if (mode == 3)
             {
                 // On a tie black wins over white and white over red, because the checks run in
                 // that order.
-                int minnumber = a < c ? a : c;
-                minnumber = minnumber < d ? minnumber : d;
-                if (minnumber == a)
+                int minnumber = disBlack < disWhite ? disBlack : disWhite;
+                minnumber = minnumber < disRed ? minnumber : disRed;
+                if (minnumber == disBlack)
                 {
                     bitmap.SetPixel(i, j, Color.Black);
                     // The error is original minus chosen colour; red leaves (-55, 30, 40) for the
@@ -244,14 +237,14 @@ namespace App2
                     error_g = G;
                     error_b = B;
                 }
-                else if (minnumber == c)
+                else if (minnumber == disWhite)
                 {
                     bitmap.SetPixel(i, j, Color.White);
                     error_r = R - 255;
                     error_g = G - 255;
                     error_b = B - 255;
                 }
-                else if (minnumber == d)
+                else if (minnumber == disRed)
                 {
                     bitmap.SetPixel(i, j, Color.Red);
                     error_r = R - 255;
@@ -263,15 +256,15 @@ namespace App2
             // unchanged.
             if (mode == 2)
             {
-                int minnumber = a < c ? a : c;
-                if (minnumber == a)
+                int minnumber = disBlack < disWhite ? disBlack : disWhite;
+                if (minnumber == disBlack)
                 {
                     bitmap.SetPixel(i, j, Color.Black);
                     error_r = R;
                     error_g = G;
                     error_b = B;
                 }
-                else if (minnumber == c)
+                else if (minnumber == disWhite)
                 {
                     bitmap.SetPixel(i, j, Color.White);
                     error_r = R - 255;
