@@ -136,7 +136,7 @@ namespace App2
                         int h = (int)(height * s);
                         // Any failure while cropping, dithering or encoding lands in the catch,
                         // which only shows a toast and leaves this activity open.
-                        TendBitmap(w, h);
+                        SendBitmap(w, h);
                         this.Finish();
                     }
                     catch
@@ -178,7 +178,7 @@ namespace App2
         /// Crops at the frame position that View1 last stored in Data, scales to the display
         /// resolution, dithers and sends the PNG bytes to MainActivity.
         /// </summary>
-        public void TendBitmap(int w, int h)
+        public void SendBitmap(int w, int h)
         {
             int x = Data.getX();
             int y = Data.getY();
@@ -457,8 +457,8 @@ namespace App2
                         G = (pixel & 0x00ff00) >> 8;
                         B = (pixel & 0x0000ff);
                         // Integer division rounds toward zero here, so -100 * 7 / 16 gives -43;
-                        // compareAB then clamps to 0..255.
-                        int resultError1 = compareAB(R, error * 7 / 16);
+                        // plus_truncate_int then clamps to 0..255.
+                        int resultError1 = plus_truncate_int(R, error * 7 / 16);
                         //确保RGB值不会超出255或者0 
                         if (resultError1 >= 0 && resultError1 <= 255)
                         {
@@ -473,7 +473,7 @@ namespace App2
                         R = (pixel & 0xff0000) >> 16;
                         G = (pixel & 0x00ff00) >> 8;
                         B = (pixel & 0x0000ff);
-                        int resultError2 = compareAB(R, error * 3 / 16);
+                        int resultError2 = plus_truncate_int(R, error * 3 / 16);
                         if (resultError2 >= 0 && resultError2 <= 255)
                         {
                             bitmap.SetPixel(n - 1, m + 1, Color.Rgb(resultError2, resultError2, resultError2));
@@ -486,7 +486,7 @@ namespace App2
                         R = (pixel & 0xff0000) >> 16;
                         G = (pixel & 0x00ff00) >> 8;
                         B = (pixel & 0x0000ff);
-                        int resultError3 = compareAB(R, error * 5 / 16);
+                        int resultError3 = plus_truncate_int(R, error * 5 / 16);
                         if (resultError3 >= 0 && resultError3 <= 255)
                         {
                             bitmap.SetPixel(n, m + 1, Color.Rgb(resultError3, resultError3, resultError3));
@@ -499,7 +499,7 @@ namespace App2
                         R = (pixel & 0xff0000) >> 16;
                         G = (pixel & 0x00ff00) >> 8;
                         B = (pixel & 0x0000ff);
-                        int resultError4 = compareAB(R, error * 1 / 16);
+                        int resultError4 = plus_truncate_int(R, error * 1 / 16);
                         if (resultError4 >= 0 && resultError4 <= 255)
                         {
                             bitmap.SetPixel(n + 1, m + 1, Color.Rgb(resultError4, resultError4, resultError4));
@@ -513,7 +513,7 @@ namespace App2
         /// <summary>
         /// Same clamping as plus_truncate_uchar, but it returns an int.
         /// </summary>
-        private int compareAB(int a, int b)
+        private int plus_truncate_int(int a, int b)
         {
             if ((a & 0xff) + b < 0)
                 return 0;
