@@ -36,7 +36,7 @@ namespace App2
         private Rect r;
         private Paint paint1 = new Paint();
         private Paint paint2 = new Paint();
-        private SecondActivity a1;
+        private SecondActivity activity;
         /// <summary>
         /// Screen pixels per display pixel; the frame is width * scaling by height * scaling.
         /// </summary>
@@ -48,7 +48,7 @@ namespace App2
         private Bitmap bitmap1;
         private int width;
         private int height;
-        private int num1;
+        private int clickCount;
         private long firstClick;
         private long secondClick;
         float scaling0;
@@ -58,7 +58,7 @@ namespace App2
         public View1(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Initialize();
-            a1 = context as SecondActivity;
+            activity = context as SecondActivity;
             // Reads the size SecondActivity stored in Data, so that must happen before this view
             // is constructed.
             width = Data.getEpdArray()[0] * 256 + Data.getEpdArray()[1];
@@ -107,10 +107,10 @@ namespace App2
                     }
                     break;
                 case MotionEventActions.Down:
-                    num1 = num1 + 1;
-                    if (num1 == 1)
+                    clickCount = clickCount + 1;
+                    if (clickCount == 1)
                         firstClick = SystemClock.UptimeMillis();
-                    else if (num1 == 2)
+                    else if (clickCount == 2)
                     {
                         secondClick = SystemClock.UptimeMillis();
                         // A second touch later than totalTime starts a new count, with that touch
@@ -118,13 +118,13 @@ namespace App2
                         if (secondClick - firstClick < totalTime)
                         {
                             double_flag = true;
-                            num1 = 0;
+                            clickCount = 0;
                             firstClick = 0;
                         }
                         else
                         {
                             firstClick = secondClick;
-                            num1 = 1;
+                            clickCount = 1;
                         }
                         secondClick = 0;
                     }
