@@ -172,8 +172,6 @@ namespace App2
                 distanceX = 0;
             if ((distanceX >= 0 && distanceY >= 0) && (distanceX + w1 <= w && distanceY + h1 <= h))
             {
-                distanceX = distanceX + 0;
-                distanceY = distanceY + 0;
             }
             else if (distanceY < 0 && (distanceX + w1 <= w))
                 distanceY = 0;
