@@ -20,7 +20,7 @@ namespace App2
         public static int h;
         /// <summary>
         /// Holds the selected panel model name. Its starting value matches none of the names in
-        /// setEpdInit, so calling setEpdInit before a model is chosen yields no commands.
+        /// getEpdInit, so calling getEpdInit before a model is chosen yields no commands.
         /// </summary>
         public static string epdmodel = "Please Select";
         public static string buttonText = "2-Color";
@@ -95,12 +95,12 @@ namespace App2
             return Data.epdmodel;
         }
         /// <summary>
-        /// Stores the model name that setEpdInit later matches against. It must be one of the exact
-        /// names listed there, otherwise setEpdInit returns no commands.
+        /// Stores the model name that getEpdInit later matches against. It must be one of the exact
+        /// names listed there, otherwise getEpdInit returns no commands.
         /// </summary>
-        public static void setEpdString(string EpdArray)
+        public static void setEpdString(string model)
         {
-            Data.epdmodel = EpdArray;
+            Data.epdmodel = model;
             return;
         }
 
@@ -119,7 +119,7 @@ namespace App2
         /// s[1] (power setting hex) are ever filled. A model name that matches none of the branches
         /// gives an array of ten nulls, so callers must check s[0] for null before sending it.
         /// </summary>
-        public static string[] setEpdInit(string epd)
+        public static string[] getEpdInit(string epd)
         {
             string[] s = new string[10];
             // Matching is exact and case-sensitive string equality. The checks are independent ifs

@@ -26,7 +26,7 @@ namespace App2
             button1 = FindViewById<Button>(Resource.Id.button1);
             image1 = FindViewById<ImageView>(Resource.Id.imageView1);
 
-            // "Please Select" and the models that Data.setEpdInit knows. This screen is created
+            // "Please Select" and the models that Data.getEpdInit knows. This screen is created
             // anew each time the picture screen returns, so it shows the model held in Data.
             models = Resources.GetStringArray(Resource.Array.epd_models);
             var adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerItem, models);
@@ -51,7 +51,7 @@ namespace App2
 
         private void Button1_Click(object sender, EventArgs e)
         {
-            string[] s = Data.setEpdInit(Data.getEpdString());
+            string[] s = Data.getEpdInit(Data.getEpdString());
             if (s[0] == null)
             {
                 Toast.MakeText(this, "Please select a model!", ToastLength.Short).Show();

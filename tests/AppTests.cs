@@ -272,25 +272,25 @@ namespace App2.Tests
         }
 
         [Fact]
-        public void SetEpdInit_GivesTheModelsCommands_AndTenNullsForAnUnknownName()
+        public void GetEpdInit_GivesTheModelsCommands_AndTenNullsForAnUnknownName()
         {
-            string[] s = Data.setEpdInit("GDEH0154Z90");
+            string[] s = Data.getEpdInit("GDEH0154Z90");
 
             Assert.Equal("F0DB000063" + "A006123000C800C8" + "A4010CA502000AA40108A502000AA4010CA502000AA40102" + "A10112A40102"
                 + "A10401C70001" + "A1021101" + "A103440018A10545C7000000" + "A1023C05" + "A1021880" + "A1024E00A1034FC700"
                 + "A3022426" + "A20222F7A20120A40102" + "A2021001A502000A", s[0]);
             Assert.Equal("F0DA000003F01230", s[1]);
-            Assert.Equal(new string[10], Data.setEpdInit("GDEH0154"));
+            Assert.Equal(new string[10], Data.getEpdInit("GDEH0154"));
         }
 
         [Fact]
-        public void SetEpdInit_ForEveryModelInTheList_HeaderLengthCountsTheBytesThatFollow()
+        public void GetEpdInit_ForEveryModelInTheList_HeaderLengthCountsTheBytesThatFollow()
         {
             Spinner spinner = Phone.Launch(typeof(MainActivity).Assembly).Find<Spinner>();
 
             for (int i = 1; i < spinner.Adapter.Count; i++)
             {
-                string s0 = Data.setEpdInit((string)spinner.Adapter.GetItem(i))[0];
+                string s0 = Data.getEpdInit((string)spinner.Adapter.GetItem(i))[0];
                 Assert.Equal(s0.Length / 2 - 5, Convert.ToInt32(s0.Substring(8, 2), 16));
             }
         }
