@@ -15,7 +15,7 @@ using Xunit;
 
 namespace App2.Tests
 {
-    /// <summary>The app's jobs, driven through the stand-in phone as a user would.</summary>
+    /// <summary>What the app does, driven through the stand-in phone as a user would.</summary>
     public class AppTests
     {
         private const int Black = unchecked((int)0xFF000000);
